@@ -14,9 +14,9 @@ namespace FactoryControl
     {
         private const double ThumbWidth = 10;
 
-        public static readonly DependencyProperty MaximumProperty = Register(nameof(Maximum));
-        public static readonly DependencyProperty BeginValueProperty = Register(nameof(BeginValue));
-        public static readonly DependencyProperty EndValueProperty = Register(nameof(EndValue));
+        public static readonly DependencyProperty MaximumProperty = Register(nameof(Maximum), FrameworkPropertyMetadataOptions.None);
+        public static readonly DependencyProperty BeginValueProperty = Register(nameof(BeginValue), FrameworkPropertyMetadataOptions.BindsTwoWayByDefault);
+        public static readonly DependencyProperty EndValueProperty = Register(nameof(EndValue), FrameworkPropertyMetadataOptions.BindsTwoWayByDefault);
 
         public static readonly RoutedEvent CustomSliderLeft_ValueChangedEvent = EventManager.RegisterRoutedEvent(
             nameof(CustomSliderLeft_ValueChanged), RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(FragMentPicker));
@@ -72,10 +72,10 @@ namespace FactoryControl
             set { SetValue(EndValueProperty, value); }
         }
 
-        private static DependencyProperty Register(string name)
+        private static DependencyProperty Register(string name, FrameworkPropertyMetadataOptions options)
         {
             return DependencyProperty.Register(name, typeof(double), typeof(FragMentPicker),
-                new FrameworkPropertyMetadata(0d, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+                new FrameworkPropertyMetadata(0d, options, OnValueChanged));
         }
 
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
