@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight.Messaging;
 using FormatFactory.Utility;
 using FormatFactory.View;
 using FormatFactory.ViewModel;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System;
 using System.IO;
 using System.Text;
@@ -81,19 +81,21 @@ namespace FormatFactory
             MenuItem ShowWindowId = new MenuItem();
             ShowWindowId.Header = LanguageHelper.GetValue("ShowWindow");
             ShowWindowId.Command = Locator.TaskbarIcon.ShowWindowCommand;
-            Menu.Items.Add(new MenuItem() { });
+            Menu.Items.Add(ShowWindowId);
 
             MenuItem HideWindowId = new MenuItem();
             HideWindowId.Header = LanguageHelper.GetValue("HideWindow");
             HideWindowId.Command = Locator.TaskbarIcon.HideWindowCommand;
-            Menu.Items.Add(new MenuItem() { });
+            Menu.Items.Add(HideWindowId);
 
             MenuItem ExitWindowId = new MenuItem();
             ExitWindowId.Header = LanguageHelper.GetValue("ExitApplication");
             ExitWindowId.Command = Locator.TaskbarIcon.ExitApplicationCommand;
 
-            Menu.Items.Add(new MenuItem() {  });
-            
+            Menu.Items.Add(ExitWindowId);
+            Taskbar.ContextMenu = Menu;
+            // A tray icon kept as a resource is shown only once created.
+            Taskbar.ForceCreate(false);
         }
         private void Application_Exit(object sender, ExitEventArgs e)
         {

@@ -142,6 +142,12 @@ namespace FormatFactory
         /// <param name="e">The <see cref="System.ComponentModel.CancelEventArgs"/> instance containing the event data.</param>
         private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // Closing to the tray only hides the window, as a closed window cannot be shown again.
+            if (!FactoryService.Util.ValueBase.IsExit)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         /// <summary>

@@ -69,9 +69,9 @@ namespace FormatFactory.ViewModel {
                 {
                     Directory.CreateDirectory(FolderName);
                 }
-                string outputFileName = string.Empty;
-                // RunVideoCut blocks this worker until the cut finishes and fills outputFileName
-                // through the ref argument, which the reveal step below depends on.
+                string outputFileName = FileName;
+                // RunVideoCut blocks this worker until the cut finishes and turns the name typed in
+                // CutSetting into the full path written, which the reveal step below depends on.
                 new CmdVideoCutHelper(App.Locator.PlayListPanel.CurrentVideoCutModel, (time) =>
                 {
                     // Progress is the elapsed position past the segment start as a share of the

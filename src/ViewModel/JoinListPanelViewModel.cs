@@ -283,18 +283,17 @@ namespace FormatFactory.ViewModel
         {
             PageNavigateHelper.SaveWindow = new View.SaveWindow();
             SaveParamInit();
-            SaveSetting saveSetting = new SaveSetting();
             // The save dialog is sized to the largest resolution in the playlist. The default file
             // name is the first item's title without its extension, plus the item count. For
             // example, "clip.mp4" with 3 items gives "clip_Join3".
             int widthRate = 0;
             int heightRate = 0;
             GetRate(ref widthRate, ref heightRate);
-            saveSetting.SetRate(widthRate.ToString(), heightRate.ToString());
+            PageNavigateHelper.SaveWindow.SetRate(widthRate.ToString(), heightRate.ToString());
             int dotIndex = JoinListModels[0].Title.LastIndexOf('.');
             string fileUtilName = JoinListModels[0].Title.Substring(0, dotIndex);
             App.Locator.JoinSave.FileName = string.Format("{0}_Join{1}", fileUtilName, JoinListModels.Count);
-            DialogHost.Show(saveSetting, "RootDialog", new DialogClosingEventHandler(RootDialog.ClosingEventHandler));
+            PageNavigateHelper.SaveWindow.ShowDialog();
         }
 
         private void SaveParamInit()

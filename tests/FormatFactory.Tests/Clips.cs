@@ -2,14 +2,14 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-namespace FactoryService.Tests
+namespace FormatFactory.Tests
 {
     /// <summary>
     /// Short clips made with ffmpeg once for all tests, in a folder of their own.
     /// </summary>
     public static class Clips
     {
-        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "FactoryServiceTests", Guid.NewGuid().ToString());
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "FormatFactoryTests", Guid.NewGuid().ToString());
 
         /// <summary>
         /// 3 s, 320x240, 25 frames/s, with sound.

@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using Xunit;
 
-namespace FactoryService.Tests
+namespace FormatFactory.Tests
 {
     public class VideoCmdHelperTests
     {

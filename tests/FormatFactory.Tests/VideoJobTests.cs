@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-namespace FactoryService.Tests
+namespace FormatFactory.Tests
 {
     /// <summary>
     /// The cut, conversion and join as the view models run them, checked on the files written.
