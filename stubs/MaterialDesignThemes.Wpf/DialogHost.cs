@@ -13,15 +13,6 @@ namespace MaterialDesignThemes.Wpf
 
     public class DialogClosingEventArgs : EventArgs
     {
-        public DialogClosingEventArgs(object parameter)
-        {
-            Parameter = parameter;
-        }
-
-        /// <summary>
-        /// The parameter CloseDialogCommand was executed with.
-        /// </summary>
-        public object Parameter { get; }
     }
 
     /// <summary>
@@ -40,7 +31,7 @@ namespace MaterialDesignThemes.Wpf
 
         public DialogHost()
         {
-            CommandBindings.Add(new CommandBinding(CloseDialogCommand, (sender, e) => Close(e.Parameter)));
+            CommandBindings.Add(new CommandBinding(CloseDialogCommand, (sender, e) => Close()));
         }
 
         /// <summary>
@@ -63,7 +54,7 @@ namespace MaterialDesignThemes.Wpf
         public static void Show(object content, object dialogIdentifier, DialogClosingEventHandler closingEventHandler)
         {
             DialogHost host = hosts[(string)dialogIdentifier];
-            host.Close(null);
+            host.Close();
             host.closing = closingEventHandler;
             host.overlay = new Border
             {
@@ -80,13 +71,13 @@ namespace MaterialDesignThemes.Wpf
             host.Children.Add(host.overlay);
         }
 
-        private void Close(object parameter)
+        private void Close()
         {
             if (overlay != null)
             {
                 Children.Remove(overlay);
                 overlay = null;
-                closing?.Invoke(this, new DialogClosingEventArgs(parameter));
+                closing?.Invoke(this, new DialogClosingEventArgs());
             }
         }
     }

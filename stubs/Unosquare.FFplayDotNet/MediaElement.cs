@@ -38,8 +38,9 @@ namespace Unosquare.FFplayDotNet
             };
             player.MediaEnded += (sender, e) =>
             {
+                // Parked at the end: Position equals NaturalDuration.
                 Pause();
-                Report(NaturalDuration.TimeSpan);
+                Report(NaturalDuration.HasTimeSpan ? NaturalDuration.TimeSpan : player.Position);
                 MediaEnded?.Invoke(this, e);
             };
             timer.Tick += (sender, e) =>

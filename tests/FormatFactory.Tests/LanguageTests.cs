@@ -18,7 +18,7 @@ namespace FormatFactory.Tests
             string[] lines;
             using (var reader = new StreamReader(new ResourceManager("FormatFactory.g", typeof(UserLanguageEnum).Assembly).GetStream("resource/language.txt")))
             {
-                lines = reader.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                lines = reader.ReadToEnd().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
             string[] codes = lines[0].Split('\t');
 
