@@ -115,6 +115,8 @@ namespace FactoryControl
             rightThumb.Margin = new Thickness(right, 0, 0, 0);
             range.Margin = new Thickness(left + ThumbWidth / 2, 0, 0, 0);
             range.Width = Math.Max(0, right - left);
+            // At the maximum the end thumb cannot move, so the begin thumb is drawn over it.
+            SetZIndex(leftThumb, Maximum > 0 && BeginValue >= Maximum ? 1 : 0);
         }
     }
 }

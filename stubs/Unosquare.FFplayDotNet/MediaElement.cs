@@ -74,7 +74,8 @@ namespace Unosquare.FFplayDotNet
             get { return player.Source; }
             set
             {
-                // Cleared first, so that setting the same clip again opens it again.
+                // Cleared first, so that setting the same clip again opens it again; a new clip ends the preview.
+                IsPreView = false;
                 player.Source = null;
                 player.Source = value;
                 if (LoadedBehavior == MediaState.Play)
