@@ -139,6 +139,7 @@ namespace FormatFactory
                 msg.Append(((Exception)e.ExceptionObject).Message);
             else
                 msg.Append(e.ExceptionObject);
+            MessageBox.Show(msg.ToString());
         }
 
         private void TaskScheduler_UnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)
@@ -146,6 +147,8 @@ namespace FormatFactory
             var msg = "捕获线程内未处理异常：" + e.Exception.Message;
             // Marks the exception observed so it is not raised again when the task is finalized.
             e.SetObserved();
+            // Raised on the finalizer thread, so the message is shown from the UI thread.
+            Current.Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(msg)));
         }
 
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
@@ -153,8 +156,9 @@ namespace FormatFactory
             try
             {
                 // Marking it handled keeps the application running after an exception on the UI
-                // thread.
+                // thread, once the user has been told of it.
                 e.Handled = true;
+                MessageBox.Show("捕获未处理异常：" + e.Exception.Message);
             }
             catch { }
         }

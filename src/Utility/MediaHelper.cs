@@ -4,7 +4,7 @@ using Unosquare.FFplayDotNet;
 namespace FormatFactory.Utility
 {
     /// <summary>
-    /// The players of the cut and join pages, which each page makes anew when it loads.
+    /// The players of the cut and join pages, which each page makes when it first loads.
     /// </summary>
     public static class MediaHelper
     {

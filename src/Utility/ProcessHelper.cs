@@ -9,7 +9,7 @@ namespace FormatFactory.Utility
         /// </summary>
         public static void OpenCommandFileExcuted(string file)
         {
-            Process.Start("explorer", "/select,\"" + file + "\"");
+            Process.Start("explorer", "/select,\"" + file + "\"").Dispose();
         }
     }
 }

@@ -20,11 +20,15 @@ namespace FormatFactory.View
         }
 
         /// <summary>
-        /// Runs on every Loaded. Each load adds a new player to JoinPageGrid and replaces
-        /// MediaHelper.CutMediaElement.
+        /// Runs on every Loaded of the kept page. The first load adds its one player to
+        /// JoinPageGrid and makes it MediaHelper.CutMediaElement.
         /// </summary>
         private void CutPage_Loaded(object sender, RoutedEventArgs e)
         {
+            if (Media != null)
+            {
+                return;
+            }
             Media = new Unosquare.FFplayDotNet.MediaElement();
             Media.Name = "Media";
             Media.Background = new SolidColorBrush(Colors.White);

@@ -22,11 +22,15 @@ namespace FormatFactory.View
         }
 
         /// <summary>
-        /// Runs on every Loaded. Each load adds a new player to JoinPageGrid and replaces
-        /// MediaHelper.JoinMediaElement.
+        /// Runs on every Loaded of the kept page. The first load adds its one player to
+        /// JoinPageGrid and makes it MediaHelper.JoinMediaElement.
         /// </summary>
         private void JoinPage_Loaded(object sender, RoutedEventArgs e)
         {
+            if (Media != null)
+            {
+                return;
+            }
             Media = new Unosquare.FFplayDotNet.MediaElement();
             Media.Name = "Media";
             // ColorConverter parses the color name; an unknown name would throw.

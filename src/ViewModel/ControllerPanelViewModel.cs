@@ -63,38 +63,50 @@ namespace FormatFactory.ViewModel {
             DialogHost.Show(view, "RootDialog", RootDialog.ClosingEventHandler);
             Task.Run(() =>
             {
-                // The folder is created just before cutting, since FolderName may name a folder
-                // that does not exist yet.
-                if (!Directory.Exists(FolderName))
-                {
-                    Directory.CreateDirectory(FolderName);
-                }
                 string outputFileName = FileName;
-                // RunVideoCut blocks this worker until the cut finishes and turns the name typed in
-                // CutSetting into the full path written, which the reveal step below depends on.
-                new CmdVideoCutHelper(App.Locator.PlayListPanel.CurrentVideoCutModel, (time) =>
+                string error = null;
+                try
                 {
-                    // Progress is the elapsed position past the segment start as a share of the
-                    // segment length, e.g. begin 10 s, end 40 s, reported time 25 s gives 15 / 30
-                    // * 100 = 50.
-                    TimeSpan ts = time - TimeSpan.FromSeconds(BeginValue);
-                    double totalTime = ts.TotalSeconds;
-                    double progress = totalTime / (EndValue - BeginValue) * 100;
-                    // The callback runs on the worker thread, so the dialog update is marshalled
-                    // to the UI dispatcher.
-                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                    // The folder is created just before cutting, since FolderName may name a folder
+                    // that does not exist yet.
+                    if (!Directory.Exists(FolderName))
                     {
-                        view.ProgressUpdate(progress);
-                    }));
-                }).RunVideoCut(BeginValue, EndValue, FolderName, ref outputFileName);
+                        Directory.CreateDirectory(FolderName);
+                    }
+                    // RunVideoCut blocks this worker until the cut finishes and turns the name typed in
+                    // CutSetting into the full path written, which the reveal step below depends on.
+                    new CmdVideoCutHelper(App.Locator.PlayListPanel.CurrentVideoCutModel, (time) =>
+                    {
+                        // Progress is the elapsed position past the segment start as a share of the
+                        // segment length, e.g. begin 10 s, end 40 s, reported time 25 s gives 15 / 30
+                        // * 100 = 50.
+                        TimeSpan ts = time - TimeSpan.FromSeconds(BeginValue);
+                        double totalTime = ts.TotalSeconds;
+                        double progress = totalTime / (EndValue - BeginValue) * 100;
+                        // The callback runs on the worker thread, so the dialog update is marshalled
+                        // to the UI dispatcher.
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            view.ProgressUpdate(progress);
+                        }));
+                    }).RunVideoCut(BeginValue, EndValue, FolderName, ref outputFileName);
+                }
+                catch (Exception ex)
+                {
+                    error = ex.Message;
+                }
 
-                // Closing the dialog and opening the result touch UI state, so they run back on
-                // the dispatcher after the cut returns.
+                // Closing the dialog and opening the result or showing the error touch UI state,
+                // so they run back on the dispatcher after the cut returns or fails.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     view.Close();
                     DialogHost.CloseDialogCommand.Execute(null, view);
-                    if (ValueBase.IsSend)
+                    if (error != null)
+                    {
+                        MessageBox.Show(error);
+                    }
+                    else if (ValueBase.IsSend)
                     {
                         ProcessHelper.OpenCommandFileExcuted(outputFileName);
                     }
@@ -123,9 +135,8 @@ namespace FormatFactory.ViewModel {
         private void StartCutCommandExcuted()
         {
             // The name is cut at the last dot, so "clip.v2.mp4" becomes "clip.v2_cut"; a title
-            // without a dot gives -1 and Substring throws.
-            int index = App.Locator.PlayListPanel.CurrentVideoCutModel.Title.LastIndexOf('.');
-            FileName = App.Locator.PlayListPanel.CurrentVideoCutModel.Title.Substring(0, index) + "_cut";
+            // without a dot is kept whole.
+            FileName = Path.GetFileNameWithoutExtension(App.Locator.PlayListPanel.CurrentVideoCutModel.Title) + "_cut";
             DialogHost.Show(new CutSetting(), "RootDialog", RootDialog.ClosingEventHandler);
         }
 

@@ -35,6 +35,7 @@ namespace FormatFactory.ViewModel
 
             Process proc = new Process { StartInfo = psi };
             proc.Start();
+            proc.Dispose();
         }
 
         public string Message

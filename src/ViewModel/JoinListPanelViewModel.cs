@@ -161,8 +161,8 @@ namespace FormatFactory.ViewModel
         {
             get => m_PlaylistSearchString;
             // Each change replaces JoinListModels with a new collection instead of filtering in
-            // place, so views rebind through the property change. The match is a case-sensitive
-            // substring of the full file path, not only the title.
+            // place, so views rebind through the property change, and renumbers the Ids to match
+            // it. The match is a case-sensitive substring of the full file path, not only the title.
             set
             {
                 m_PlaylistSearchString = value;
@@ -173,6 +173,10 @@ namespace FormatFactory.ViewModel
                 else
                 {
                     JoinListModels = new ObservableCollection<JoinListModel>(AllVideoJoinModels);
+                }
+                for (int i = 0; i < JoinListModels.Count; i++)
+                {
+                    JoinListModels[i].Id = i;
                 }
                 RaisePropertyChanged("PlaylistSearchString");
             }
@@ -281,6 +285,10 @@ namespace FormatFactory.ViewModel
         }
         private void SaveJoinCommandExcuted()
         {
+            if (JoinListModels.Count == 0)
+            {
+                return;
+            }
             PageNavigateHelper.SaveWindow = new View.SaveWindow();
             SaveParamInit();
             // The save dialog is sized to the largest resolution in the playlist. The default file
@@ -290,8 +298,7 @@ namespace FormatFactory.ViewModel
             int heightRate = 0;
             GetRate(ref widthRate, ref heightRate);
             PageNavigateHelper.SaveWindow.SetRate(widthRate.ToString(), heightRate.ToString());
-            int dotIndex = JoinListModels[0].Title.LastIndexOf('.');
-            string fileUtilName = JoinListModels[0].Title.Substring(0, dotIndex);
+            string fileUtilName = System.IO.Path.GetFileNameWithoutExtension(JoinListModels[0].Title);
             App.Locator.JoinSave.FileName = string.Format("{0}_Join{1}", fileUtilName, JoinListModels.Count);
             PageNavigateHelper.SaveWindow.ShowDialog();
         }
@@ -335,6 +342,10 @@ namespace FormatFactory.ViewModel
 
         private void PreStartCommandExcuted()
         {
+            if (JoinListModels.Count == 0)
+            {
+                return;
+            }
             CurrentJoinListModel = JoinListModels[0];
             JoinMediaElement.Source = new Uri(CurrentJoinListModel.FileSource);
         }
@@ -350,10 +361,11 @@ namespace FormatFactory.ViewModel
         {
             PlayButtonVisibility = false;
             PauseButtonVisibility = true;
-            // A closed element is reopened at the first item by setting its Source. Otherwise
-            // playback resumes where it paused.
+            // A closed element is reopened at the first item, made the current one, by setting its
+            // Source. Otherwise playback resumes where it paused.
             if (JoinMediaElement.MediaState == MediaState.Close && JoinListModels.Count > 0)
             {
+                CurrentJoinListModel = JoinListModels[0];
                 JoinMediaElement.Source = new Uri(JoinListModels[0].FileSource);
             }
             else
@@ -377,6 +389,7 @@ namespace FormatFactory.ViewModel
             JoinListModels.Clear();
             AllVideoJoinModels.Clear();
             AllDuration = TimeSpan.Zero;
+            CurrentJoinListModel = null;
             Reset();
         }
 
@@ -385,6 +398,11 @@ namespace FormatFactory.ViewModel
             JoinMediaElement.Close();
             JoinListModels.Remove(model);
             AllVideoJoinModels.Remove(model);
+            // The player is closed, so a removed current item leaves none current.
+            if (model == CurrentJoinListModel)
+            {
+                CurrentJoinListModel = null;
+            }
             // The percents are recomputed against the reduced total, and the Ids are renumbered so
             // they match the new indices.
             AllDuration -= model.Duration;
@@ -429,8 +447,8 @@ namespace FormatFactory.ViewModel
                    ConcurrentQueue<JoinListModel> queue = new ConcurrentQueue<JoinListModel>(models);
                    int maxConcurrency;
                    maxConcurrency = 3;
-                   // One countdown signal is expected per selected file. The loop below finishes
-                   // only after every file has been through JoinVideo.
+                   // One countdown signal is expected per selected file, even one JoinVideo fails
+                   // on. The loop below finishes only after every file has been through JoinVideo.
                    int tasksToRun = dialog.FileNames.Length;
                    CountdownEvent tasksRemaining = new CountdownEvent(tasksToRun);
                    var tasks = new Task[maxConcurrency];
@@ -443,8 +461,14 @@ namespace FormatFactory.ViewModel
                            JoinListModel currentSource;
                            if (!queue.IsEmpty && queue.TryDequeue(out currentSource))
                            {
-                               JoinVideo(currentSource);
-                               tasksRemaining.Signal();
+                               try
+                               {
+                                   JoinVideo(currentSource);
+                               }
+                               finally
+                               {
+                                   tasksRemaining.Signal();
+                               }
                            }
                        });
                    }
@@ -460,8 +484,14 @@ namespace FormatFactory.ViewModel
                            JoinListModel currentSource;
                            if (!queue.IsEmpty && queue.TryDequeue(out currentSource))
                            {
-                               JoinVideo(currentSource);
-                               tasksRemaining.Signal();
+                               try
+                               {
+                                   JoinVideo(currentSource);
+                               }
+                               finally
+                               {
+                                   tasksRemaining.Signal();
+                               }
                            }
                        });
                        Thread.Sleep(100);

@@ -68,17 +68,30 @@ namespace FormatFactory.ViewModel
             DialogHost.Show(view, "RootDialog", RootDialog.ClosingEventHandler);
             Task.Run(() =>
             {
-                Directory.CreateDirectory(FolderName);
-                new CmdVideoJoinHelper(models, (time) =>
+                string outFilePath = null;
+                string error = null;
+                try
                 {
-                    view.ProgressUpdate(time.TotalSeconds / allDuration.TotalSeconds * 100);
-                }).RunVideoJoin(FolderName, FileName, FileStyle, VideoStyle, FrameRate, width, height, out string outFilePath);
+                    Directory.CreateDirectory(FolderName);
+                    new CmdVideoJoinHelper(models, (time) =>
+                    {
+                        view.ProgressUpdate(time.TotalSeconds / allDuration.TotalSeconds * 100);
+                    }).RunVideoJoin(FolderName, FileName, FileStyle, VideoStyle, FrameRate, width, height, out outFilePath);
+                }
+                catch (Exception ex)
+                {
+                    error = ex.Message;
+                }
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     view.Close();
                     DialogHost.CloseDialogCommand.Execute(null, view);
-                    if (ValueBase.IsSend)
+                    if (error != null)
+                    {
+                        MessageBox.Show(error);
+                    }
+                    else if (ValueBase.IsSend)
                     {
                         ProcessHelper.OpenCommandFileExcuted(outFilePath);
                     }

@@ -60,15 +60,21 @@ namespace FormatFactory.ViewModel
             Messenger.Default.Send<bool>(false, MessengerHelper.NoCanFormatModelToken);
             Task.Run(() =>
             {
-                ProcessVideo(obj);
-                // Enable is bound to the UI, so it is set through the dispatcher rather than from
-                // the worker thread.
-                Application.Current.Dispatcher.Invoke(() =>
+                try
                 {
-                    obj.Enable = true;
-                });
+                    ProcessVideo(obj);
+                }
+                finally
+                {
+                    // Enable is bound to the UI, so it is set through the dispatcher rather than
+                    // from the worker thread.
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        obj.Enable = true;
+                    });
 
-                Messenger.Default.Send<bool>(true, MessengerHelper.CanFormatModelToken);
+                    Messenger.Default.Send<bool>(true, MessengerHelper.CanFormatModelToken);
+                }
             });
         }
 
@@ -80,6 +86,7 @@ namespace FormatFactory.ViewModel
             // or commas.
             p.StartInfo.Arguments = "/select,\"" + obj.VideoSource + "\"";
             p.Start();
+            p.Dispose();
         }
 
         private void OpenFolderCommandExcuted(VideoFormatModel obj)
@@ -88,6 +95,7 @@ namespace FormatFactory.ViewModel
             p.StartInfo.FileName = "explorer";
             p.StartInfo.Arguments = "/select,\"" + obj.SavedFileSource + "\"";
             p.Start();
+            p.Dispose();
         }
 
         private void OpenCommandExcuted(VideoFormatModel model)
@@ -143,8 +151,14 @@ namespace FormatFactory.ViewModel
                             bool result = queue.TryDequeue(out var format);
                             if (result == true)
                             {
-                                this.ProcessVideo(format);
-                                cde.Signal();
+                                try
+                                {
+                                    this.ProcessVideo(format);
+                                }
+                                finally
+                                {
+                                    cde.Signal();
+                                }
                             }
                         }
                     });
@@ -164,8 +178,14 @@ namespace FormatFactory.ViewModel
                             bool result = queue.TryDequeue(out var format);
                             if (result == true)
                             {
-                                this.ProcessVideo(format);
-                                cde.Signal();
+                                try
+                                {
+                                    this.ProcessVideo(format);
+                                }
+                                finally
+                                {
+                                    cde.Signal();
+                                }
                             }
                         }
                     });
@@ -328,8 +348,14 @@ namespace FormatFactory.ViewModel
                                 bool result = queue.TryDequeue(out var model);
                                 if (result == true)
                                 {
-                                    this.AddFormatVideo(model);
-                                    cde.Signal();
+                                    try
+                                    {
+                                        this.AddFormatVideo(model);
+                                    }
+                                    finally
+                                    {
+                                        cde.Signal();
+                                    }
                                 }
                             }
                         });
@@ -346,8 +372,14 @@ namespace FormatFactory.ViewModel
                                 bool result = queue.TryDequeue(out var model);
                                 if (result == true)
                                 {
-                                    this.AddFormatVideo(model);
-                                    cde.Signal();
+                                    try
+                                    {
+                                        this.AddFormatVideo(model);
+                                    }
+                                    finally
+                                    {
+                                        cde.Signal();
+                                    }
                                 }
                             }
                         });

@@ -31,7 +31,7 @@ namespace FormatFactory.ViewModel
             BackCommand = new GalaSoft.MvvmLight.Command.RelayCommand(this.BackCommandExcuted);
         }
 
-        private void BackCommandExcuted()
+        private void ForewardCommandExcuted()
         {
             // Moves forward 10 seconds, clamped to the media's natural duration.
             if (MediaElement.Position+TimeSpan.FromSeconds(10)>MediaElement.NaturalDuration.TimeSpan)
@@ -48,7 +48,7 @@ namespace FormatFactory.ViewModel
             }
         }
 
-        private void ForewardCommandExcuted()
+        private void BackCommandExcuted()
         {
             // Moves back 30 seconds, clamped at zero.
             if ((MediaElement.Position- TimeSpan.FromSeconds(30)).TotalSeconds<0)
