@@ -49,7 +49,7 @@ namespace FormatFactory.ViewModel
             {
                 if (joinListModels == null)
                 {
-                    joinListModels = new ObservableCollection<JoinListModel>(new List<JoinListModel>());
+                    joinListModels = new ObservableCollection<JoinListModel>();
                 }
                 return joinListModels;
             }
@@ -445,8 +445,7 @@ namespace FormatFactory.ViewModel
                        });
                    }
                    ConcurrentQueue<JoinListModel> queue = new ConcurrentQueue<JoinListModel>(models);
-                   int maxConcurrency;
-                   maxConcurrency = 3;
+                   int maxConcurrency = 3;
                    // One countdown signal is expected per selected file, even one JoinVideo fails
                    // on. The loop below finishes only after every file has been through JoinVideo.
                    int tasksToRun = dialog.FileNames.Length;

@@ -32,10 +32,9 @@ namespace FormatFactory.ViewModel
         {
             try
             {
-                string adr = (@"https://www.vendor.example/cn/");
                 // Process.Start with a URL or ms-windows-store URI hands it to the shell's
                 // registered handler.
-                Process.Start(adr);
+                Process.Start("https://www.vendor.example/cn/");
             }
             catch
             {
@@ -59,8 +58,7 @@ namespace FormatFactory.ViewModel
         {
             try
             {
-                string adr = (@"ms-windows-store://pdp/?productid=FORMAT_PRODUCT_ID");
-                Process.Start(adr);
+                Process.Start("ms-windows-store://pdp/?productid=FORMAT_PRODUCT_ID");
             }
             catch
             {

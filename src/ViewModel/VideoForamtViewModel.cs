@@ -148,8 +148,7 @@ namespace FormatFactory.ViewModel
                     {
                         if (!queue.IsEmpty)
                         {
-                            bool result = queue.TryDequeue(out var format);
-                            if (result == true)
+                            if (queue.TryDequeue(out var format))
                             {
                                 try
                                 {
@@ -175,8 +174,7 @@ namespace FormatFactory.ViewModel
                     {
                         if (!queue.IsEmpty)
                         {
-                            bool result = queue.TryDequeue(out var format);
-                            if (result == true)
+                            if (queue.TryDequeue(out var format))
                             {
                                 try
                                 {
@@ -345,8 +343,7 @@ namespace FormatFactory.ViewModel
                         {
                             if (!queue.IsEmpty)
                             {
-                                bool result = queue.TryDequeue(out var model);
-                                if (result == true)
+                                if (queue.TryDequeue(out var model))
                                 {
                                     try
                                     {
@@ -369,8 +366,7 @@ namespace FormatFactory.ViewModel
                         {
                             if (!queue.IsEmpty)
                             {
-                                bool result = queue.TryDequeue(out var model);
-                                if (result == true)
+                                if (queue.TryDequeue(out var model))
                                 {
                                     try
                                     {
@@ -408,7 +404,7 @@ namespace FormatFactory.ViewModel
 
 
             //比特率获取，把比特流*时间/8换算为大小
-            if (string.IsNullOrWhiteSpace(bitsrate) == false && double.TryParse(bitsrate, out var size))
+            if (!string.IsNullOrWhiteSpace(bitsrate) && double.TryParse(bitsrate, out var size))
             {
                 // Bit rate times seconds over 8 gives bytes, e.g. 8000 over 10 s gives 10000,
                 // shown as "9.77M".
@@ -496,7 +492,7 @@ namespace FormatFactory.ViewModel
                 // getter never returns blank.
                 if (string.IsNullOrWhiteSpace(filePath))
                 {
-                    filePath = FactoryService.Util.ValueBase.ForamtVideoDirectory;
+                    filePath = ValueBase.ForamtVideoDirectory;
                 }
                 return filePath;
             }

@@ -68,14 +68,13 @@ namespace FormatFactory.ViewModel
 
         private void NavTokenExcuted(int Id)
         {
-            // Id 2 is the page that uses the cut player and Id 3 the page that uses the join
-            // player, so those are left open.
-            if (MediaHelper.CutMediaElement != null && Id != 2)
+            // The cut page keeps the cut player open and the join page the join player.
+            if (MediaHelper.CutMediaElement != null && Id != (int)PageEnum.CutPage)
             {
                 ControllerPanel.CloseCommandExcuted();
             }
 
-            if (MediaHelper.JoinMediaElement != null &&Id!=3)
+            if (MediaHelper.JoinMediaElement != null && Id != (int)PageEnum.JoinPage)
             {
                 JoinListPanel.CloseCommandExcuted();
             }
