@@ -78,21 +78,21 @@ namespace FormatFactory
 
             ContextMenu Menu = new ContextMenu();
 
-            MenuItem ShowWindowId = new MenuItem();
-            ShowWindowId.Header = LanguageHelper.GetValue("ShowWindow");
-            ShowWindowId.Command = Locator.TaskbarIcon.ShowWindowCommand;
-            Menu.Items.Add(ShowWindowId);
+            MenuItem ShowWindowItem = new MenuItem();
+            ShowWindowItem.Header = LanguageHelper.GetValue("ShowWindow");
+            ShowWindowItem.Command = Locator.TaskbarIcon.ShowWindowCommand;
+            Menu.Items.Add(ShowWindowItem);
 
-            MenuItem HideWindowId = new MenuItem();
-            HideWindowId.Header = LanguageHelper.GetValue("HideWindow");
-            HideWindowId.Command = Locator.TaskbarIcon.HideWindowCommand;
-            Menu.Items.Add(HideWindowId);
+            MenuItem HideWindowItem = new MenuItem();
+            HideWindowItem.Header = LanguageHelper.GetValue("HideWindow");
+            HideWindowItem.Command = Locator.TaskbarIcon.HideWindowCommand;
+            Menu.Items.Add(HideWindowItem);
 
-            MenuItem ExitWindowId = new MenuItem();
-            ExitWindowId.Header = LanguageHelper.GetValue("ExitApplication");
-            ExitWindowId.Command = Locator.TaskbarIcon.ExitApplicationCommand;
+            MenuItem ExitWindowItem = new MenuItem();
+            ExitWindowItem.Header = LanguageHelper.GetValue("ExitApplication");
+            ExitWindowItem.Command = Locator.TaskbarIcon.ExitApplicationCommand;
 
-            Menu.Items.Add(ExitWindowId);
+            Menu.Items.Add(ExitWindowItem);
             Taskbar.ContextMenu = Menu;
             // A tray icon kept as a resource is shown only once created.
             Taskbar.ForceCreate(false);

@@ -21,7 +21,7 @@ namespace FormatFactory.View
 
         /// <summary>
         /// Runs on every Loaded of the kept page. The first load adds its one player to
-        /// JoinPageGrid and makes it MediaHelper.CutMediaElement.
+        /// CutPageGrid and makes it MediaHelper.CutMediaElement.
         /// </summary>
         private void CutPage_Loaded(object sender, RoutedEventArgs e)
         {
@@ -34,7 +34,7 @@ namespace FormatFactory.View
             Media.Background = new SolidColorBrush(Colors.White);
             // Playback starts as soon as media is opened.
             Media.LoadedBehavior = MediaState.Play;
-            JoinPageGrid.Children.Add(Media);
+            CutPageGrid.Children.Add(Media);
             // Assigned before CutOnApplicationLoaded so the helper acts on this instance.
             MediaHelper.CutMediaElement = Media;
             MediaHelper.CutOnApplicationLoaded();

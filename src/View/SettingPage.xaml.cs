@@ -133,7 +133,7 @@ namespace FormatFactory.View
         {
             // This becomes false if any step throws, and the dialog then reports failure. Steps
             // that ran before the exception stay applied.
-            bool flag = true;
+            bool success = true;
             try
             {
                 ValueBase.SetFolder(this.txtFileFolder.Text);
@@ -141,13 +141,13 @@ namespace FormatFactory.View
                 App.Locator.JoinSave.FolderName = this.txtFileFolder.Text;
                 // This throws if no language is selected (a null SelectedItem) or if the name is
                 // not in languageDic. The catch turns that into the failure message.
-                var lag = languageDic[cmbLanguage.SelectedItem.ToString()];
-                ValueBase.SetLanguage(lag);
+                var regionCode = languageDic[cmbLanguage.SelectedItem.ToString()];
+                ValueBase.SetLanguage(regionCode);
                 ValueBase.IsExit = this.radioExit.IsChecked == true;
                 ValueBase.IsSend = this.chbSend.IsChecked == true;
                 // The language is switched before the send text is refreshed, so that text uses
                 // the new language.
-                LanguageHelper.LanguageSetting(lag);
+                LanguageHelper.LanguageSetting(regionCode);
                 if (chbSend.IsChecked == true)
                 {
                     txtSend.Text = LanguageHelper.GetValue("CloseSend");
@@ -159,14 +159,14 @@ namespace FormatFactory.View
             }
             catch (Exception)
             {
-                flag = false;
+                success = false;
             }
             // This runs whether or not the save succeeded. It reloads the names in the new
             // language and re-syncs the controls with what was actually stored.
             LoadLanguage();
             App.Locator.More.InitLoadOtherProducts();
             var title = LanguageHelper.GetValue("SaveSetting");
-            var content = flag ? LanguageHelper.GetValue("Success") : LanguageHelper.GetValue("Failed");
+            var content = success ? LanguageHelper.GetValue("Success") : LanguageHelper.GetValue("Failed");
             // The caption and body are looked up after the switch, so they appear in the newly
             // chosen language.
             WpfMessageBox.Show(title + content, title, MessageBoxButton.OK, MessageBoxImage.Asterisk);

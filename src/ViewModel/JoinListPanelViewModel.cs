@@ -409,8 +409,8 @@ namespace FormatFactory.ViewModel
             for (int i = 0; i < joinListModels.Count; i++)
             {
                 TimeSpan singleDuration = joinListModels[i].Duration;
-                double sinlessPercent = (singleDuration.TotalSeconds / AllDuration.TotalSeconds);
-                joinListModels[i].Percent = sinlessPercent;
+                double singlePercent = (singleDuration.TotalSeconds / AllDuration.TotalSeconds);
+                joinListModels[i].Percent = singlePercent;
                 joinListModels[i].Id = i;
             }
             IsShowControOpen = joinListModels.Count > 0;
@@ -501,8 +501,8 @@ namespace FormatFactory.ViewModel
                    for (int i = 0; i < JoinListModels.Count; i++)
                    {
                        TimeSpan singleDuration = JoinListModels[i].Duration;
-                       double sinlessPercent = (singleDuration.TotalSeconds / AllDuration.TotalSeconds);
-                       JoinListModels[i].Percent = sinlessPercent;
+                       double singlePercent = (singleDuration.TotalSeconds / AllDuration.TotalSeconds);
+                       JoinListModels[i].Percent = singlePercent;
                        JoinListModels[i].Id = i;
                    }
                    IsShowControOpen = joinListModels.Count > 0;

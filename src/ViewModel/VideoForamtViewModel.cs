@@ -204,13 +204,13 @@ namespace FormatFactory.ViewModel
         {
             // The localized text is read once and reused in every progress update, so the status
             // reads for example "Processing  42.50%".
-            string Processing = LanguageHelper.GetValue("Processing");
+            string processing = LanguageHelper.GetValue("Processing");
             Application.Current.Dispatcher.Invoke(() =>
             {
-                format.CurrentStatus = Processing;
+                format.CurrentStatus = processing;
             });
 
-            CmdVideoFormatHelper fromatHelper = new CmdVideoFormatHelper(format, (progress) =>
+            CmdVideoFormatHelper formatHelper = new CmdVideoFormatHelper(format, (progress) =>
             {
                 // Zero progress reports are skipped, so the status keeps the plain text until time
                 // starts moving.
@@ -222,14 +222,14 @@ namespace FormatFactory.ViewModel
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         format.Progress = progressValue;
-                        format.CurrentStatus = Processing + "  " + progressValue.ToString("0.00") + "%";
+                        format.CurrentStatus = processing + "  " + progressValue.ToString("0.00") + "%";
                     });
                 }
 
             });
 
             //执行视频的格式化
-            fromatHelper.RunVideoFormat(FilePath,out var outFilePath);
+            formatHelper.RunVideoFormat(FilePath,out var outFilePath);
 
             Application.Current.Dispatcher.Invoke(() =>
             {
